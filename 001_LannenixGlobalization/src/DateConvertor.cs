@@ -1,0 +1,571 @@
+using System;
+
+namespace Lannenix.Globalization
+{
+    /// <summary>
+    /// Convert Each one To Other an Vise Versa
+    /// </summary>
+    public sealed class DateConvertor
+    {
+        private double julianDay;
+        private GregorianDate gDate;
+        private JalaliDate jDate;
+
+        public DateConvertor()
+        {
+
+        }
+
+        /// <summary>
+        /// Calculates correct mod (not remainder mod) 
+        /// </summary>
+        /// <param name="a">number which mod should be calculated</param>
+        /// <param name="b">module</param>
+        /// <returns>a mod b</returns>
+        private double mod(double a, double b)
+        {
+            // Floored modulo, so the result takes the sign of b, e.g. mod(-7, 3) = -7 - 3 *
+            // floor(-2.33) = 2, where % would give -1. The 2820-year cycle math relies on this for
+            // years before the cycle base.
+            return a - b * Math.Floor(a / b);
+        }
+
+        /// <summary>
+        /// Calculates the julian day from a given date
+        /// </summary>
+        /// <param name="year">Year</param>
+        /// <param name="mon">Month</param>
+        /// <param name="day">Day</param>
+        /// <returns>Julian day</returns>
+        private double gregorian_to_jd(int year, int mon, int day)
+        {
+            // Returns a Julian day ending in .5, because Julian days start at noon. For example,
+            // 2000-01-01 gives 2451544.5.
+            double a, b;
+            double j = mon;
+            double ac = year;
+            // January and February count as months 13 and 14 of the previous year, so the leap day
+            // falls at the end of the counted year and the 30.6001 month term stays linear.
+            if (j <= 2)
+            {
+                ac -= 1;
+                j += 12;
+            }
+            /* For dates in the Gregorian calendar:
+				GREGORIAN_EPOCH is 1721425.5 */
+            if (year < 1582 || (year == 1582 && (mon < 9 || (mon == 9 && day < 5))))
+                b = 0;
+            else
+            {
+                // Gregorian century correction. For 2000-01-01, ac = 1999, a = 19 and b = 2 - 19 +
+                // 4 = -13. Dates before the cutoff above stay Julian with b = 0.
+                a = Math.Floor(ac / 100d);
+                b = 2 - a + Math.Floor(a / 4);
+            }
+            return Math.Floor(365.25 * (ac + 4716)) +
+                    Math.Floor(30.6001 * (j + 1)) + day + b - 1524.5;
+        }
+
+        /// <summary>
+        /// Calculates WeekDay
+        /// </summary>
+        /// <param name="j">JulianDay</param>
+        /// <returns>a double number</returns>
+        private double jwday(double j)
+        {
+            // Adding 1.5 moves from noon-based Julian days to whole civil days. For example,
+            // 2451544.5 gives floor(2451546) % 7 = 6 for 2000-01-01. Correct only for non-negative
+            // Julian days, since % keeps the sign.
+            return Math.Floor(j + 1.5) % 7;
+        }
+
+        /// <summary>
+        /// Julian Day From Persian Date
+        /// </summary>
+        /// <param name="year">year</param>
+        /// <param name="month">month</param>
+        /// <param name="day">day</param>
+        /// <returns></returns>
+        private double persian_to_jd(int year, int month, int day)
+        {
+            /* This is an intermediate variable. Epoch is the (not necessarily
+				astronomical) Julian day number of the sunset at the beginning
+				of the day of the first day of the year (i.e. the evening of the
+				last day of the previous year). As (for example) the next
+				vernal equinox (Farvardin 001 of the following year) occurs
+				later in that same Gregorian day, the Julian day number
+				corresponding to the next Vernal Equinox are not integer
+				numbers. */
+            double a = year - (year >= 0 ? 474 : 473);
+            // Brings the year into the 2820-year cycle that starts at 474. For years before 474,
+            // mod wraps backwards and the floor(a / 2820) term below subtracts whole cycles of
+            // 1029983 days.
+            double b = 474 + (int)mod(a, 2820);
+            // Months 1 to 7 have 31 days and later months 30. Month 8 starts after 7 * 30 + 6 =
+            // 216 days, which matches the 216 in the Jalali DaysToMonth table.
+            return day +
+                    (month <= 7 ? (month - 1) * 31 : (month - 1) * 30 + 6) +
+                    Math.Floor((b * 682 - 110) / 2816d) +
+                    (b - 1) * 365 +
+                    Math.Floor(a / 2820d) * 1029983 +
+                    (Constants.PERSIAN_EPOCH - 1);
+        }
+
+        /// <summary>
+        /// Calculates Gregorian Year From jd
+        /// </summary>
+        /// <param name="td">Julian Day</param>
+        private void jyear(double td)
+        {
+            // Shifts from noon-based to midnight-based days. b keeps the fraction of the day,
+            // which is added back into the day number.
+            td += 0.5;
+            double a = Math.Floor(td);
+            double b = td - a;
+            double j;
+            // Julian day 2299161 is the Gregorian changeover. Days before it skip the century
+            // correction.
+            if (a < 2299161)
+                j = a;
+            else
+            {
+                double ac = Math.Floor((a - 1867216.25) / 36524.25);
+                j = a + 1 + ac - Math.Floor(ac / 4);
+            }
+            double ad = j + 1524;
+            double ae = Math.Floor((ad - 122.1) / 365.25);
+            double af = Math.Floor(365.25 * ae);
+            double ag = Math.Floor((ad - af) / 30.6001);
+            // Turns the 4-to-15 March-based month back into 1 to 12. Months 1 and 2 belong to the
+            // next year, which is why the year offset is 4715 rather than 4716.
+            double ah = Math.Floor(ag < 14 ? ag - 1 : ag - 13);
+            int ai = (int)Math.Floor(ah > 2 ? ae - 4716 : ae - 4715);
+            int aj = (int)ah;
+            int ak = (int)Math.Floor(ad - af - Math.Floor(30.6001 * ag) + b);
+            // Only the date changes. Hour, minute, second and millisecond keep their current
+            // values in gDate.
+            this.gDate.SetDateTime(ai, aj, ak, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
+        }
+
+        /// <summary>
+        /// Calculate Persian Date From Julian
+        /// </summary>
+        /// <param name="jd"></param>
+        private void jd_to_persian(ref double jd)
+        {
+            // Normalises the input to the .5 start of its day. It is passed by ref, so the
+            // caller's variable changes too.
+            jd = Math.Floor(jd) + 0.5;
+            int a, b, j;
+            double ac = jd - persian_to_jd(475, 1, 1);
+            double ad = Math.Floor(ac / 1029983.0d);
+            double ae = mod(ac, 1029983.0d);
+            double af;
+            // The last day of a 1029983-day cycle maps to year 2820 of that cycle. The general
+            // formula would otherwise give a year one cycle too far.
+            if (ae == 1029982)
+                af = 2820;
+            else
+            {
+                /* The year is divided into five "years" of 128 years
+					(l. 1) followed by four of 130 years (l. 2). The 128-year
+					period is based on 128 Julian years of 365.25 days each. The
+					130-year period is based on 52 leap years followed by 78
+					common years. The regulation occuring in 2820-year cycles
+					(that is, every 33rd 128-year period) is not utilized until
+					AP 2346. These years (AP 2346, 2474, 2602, 2730) are longer
+					by seven days than the other years in their cycles. */
+                double ag = Math.Floor(ae / 366.0d);
+                double ah = mod(ae, 366);
+                af = Math.Floor((2134 * ag + 2816 * ah + 2815.0d) / 1028522.0d) +
+                    ag + 1;
+            }
+
+            // There is no year 0, so a result of 0 or below is moved one further back.
+            a = (int)(af + 2820 * ad) + 474;
+            if (a <= 0)
+                a -= 1;
+            double ai = jd - persian_to_jd(a, 1, 1) + 1;
+            // Day 186 is the last day of the six 31-day months (6 * 31). Later days are counted in
+            // 30-day months after removing those 6 extra days.
+            if (ai <= 186)
+                b = (int)Math.Ceiling(ai / 31.0);
+            else
+                b = (int)Math.Ceiling(((ai - 6.0) / 30.0));
+            j = (int)(jd - persian_to_jd(a, b, 1)) + 1;
+            // Sets the time of day from the current UTC clock plus 3:30, not from the converted
+            // date. For example, 20:45 UTC gives hour (75 / 60 + 3 + 20) % 24 = 0 and minute 75 %
+            // 60 = 15.
+            this.jDate.SetDateTime(a, b, j, ((DateTime.UtcNow.Minute + 30) / 60 + 3 + DateTime.UtcNow.Hour) % 24, (DateTime.UtcNow.Minute + 30) % 60, DateTime.UtcNow.Second, DateTime.UtcNow.Millisecond);
+        }
+
+        /// <summary>
+        /// Update Gregorian Date
+        /// </summary>
+        private void updateFromGregorian()
+        {
+            // Reads only the date part of gDate. Both the weekday and the Jalali date come from
+            // this same Julian day, so the two calendars stay in step.
+            double j = this.gregorian_to_jd(this.gDate.Year, this.gDate.Month, this.gDate.Day);
+            this.julianDay = j;
+            int wDay = (int)jwday(j);
+            this.gDate.SetDayOfWeek((GregorianWeekdays)wDay);
+            // j is passed by ref and normalised in place, but julianDay has already stored the
+            // unnormalised value.
+            jd_to_persian(ref j);
+            this.jDate.SetDayOfWeek((JalaliEnWeekdays)wDay);
+        }
+
+        /// <summary>
+        /// calculates gregorian from jd
+        /// </summary>
+        private void calcJulian()
+        {
+            // Rebuilds gDate from julianDay and then runs back through updateFromGregorian. Day
+            // overflow such as 31 February is therefore normalised to a real date.
+            this.jyear(this.julianDay);
+            this.updateFromGregorian();
+        }
+
+        /// <summary>
+        /// Set jd to gregorian and persian date
+        /// </summary>
+        /// <param name="j">julian day</param>
+        private void setJulian(double j)
+        {
+            this.julianDay = j;
+            this.calcJulian();
+        }
+
+        /// <summary>
+        /// Converts Gregorian to Jalali
+        /// </summary>
+        /// <param name="date">Gregorian Date</param>
+        /// <returns>Jalali Date</returns>
+        public JalaliDate ConvertFrom(DateTime date)
+        {
+            // Uses only the date part of the DateTime. The time on the result comes from
+            // jd_to_persian.
+            var j = this.gregorian_to_jd(date.Year, date.Month, date.Day);
+            this.julianDay = j;
+            this.jd_to_persian(ref j);
+            // Uses the normalised j from jd_to_persian, which at that point ends in .5, like a
+            // direct gregorian_to_jd result.
+            int wDay = (int)jwday(j);
+            this.jDate.SetDayOfWeek((JalaliEnWeekdays)wDay);
+            this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
+            this.jDate.SetLeapYear(this.IsLeapYear(this.jDate.Year, true));
+            return this.jDate;
+        }
+
+        /// <summary>
+        /// Converts Gregorian to Jalali
+        /// </summary>
+        /// <param name="date">Gregorian date</param>
+        /// <returns>Jalali date</returns>
+        public JalaliDate ConvertFrom(ref GregorianDate date)
+        {
+            // GregorianDate is a struct, so this copies it. The caller sees the updated weekday
+            // and leap year fields only through the ref write-back below.
+            this.gDate = date;
+            this.updateFromGregorian();
+            this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
+            this.jDate.SetLeapYear(this.IsLeapYear(this.jDate.Year, true));
+            // First day of year is set before leap year because SetLeapYear also recomputes
+            // DayOfYear from the now-normalised month and day.
+            this.gDate.SetFirstDayOfYear(GregorianFirstDayOfYear(this.gDate.Year));
+            this.gDate.SetLeapYear(this.IsLeapYear(this.gDate.Year, false));
+            date = gDate;
+            return this.jDate;
+        }
+
+        /// <summary>
+        /// Converts Jalali to Gregorian
+        /// </summary>
+        /// <param name="date">Jalali date</param>
+        /// <returns>Gregorian date</returns>
+        public GregorianDate ConvertFrom(ref JalaliDate date)
+        {
+            this.jDate = date;
+            // Overwrites gDate entirely with the converted date. The time part is kept from the
+            // converter's previous gDate.
+            this.setJulian(this.persian_to_jd(this.jDate.Year, this.jDate.Month,
+                this.jDate.Day));
+            this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
+            this.jDate.SetLeapYear(this.IsLeapYear(this.jDate.Year, true));
+            this.gDate.SetFirstDayOfYear(GregorianFirstDayOfYear(this.gDate.Year));
+            this.gDate.SetLeapYear(this.IsLeapYear(this.gDate.Year, false));
+            date = this.jDate;
+            return this.gDate;
+        }
+
+        /// <summary>
+        /// Sets new gregorian value
+        /// </summary>
+        /// <param name="year"></param>
+        /// <param name="month"></param>
+        /// <param name="day"></param>
+        /// <param name="hour"></param>
+        /// <param name="minute"></param>
+        /// <param name="second"></param>
+        /// <param name="millisecond"></param>
+        /// <returns>new Gregorian date</returns>
+        public GregorianDate SetNewGregorian(int year, int month, int day,
+            int hour, int minute, int second, int millisecond)
+        {
+            this.gDate.SetDateTime(year, month, day, hour, minute, second, millisecond);
+            // The Julian round trip normalises overflowing day values, e.g. day 32 of January
+            // becomes 1 February. Leap year and DaysToMonth are refreshed after that.
+            this.setJulian(this.gregorian_to_jd(year, month, day));
+            this.gDate.SetFirstDayOfYear(GregorianFirstDayOfYear(this.gDate.Year));
+            this.gDate.SetLeapYear(this.IsLeapYear(this.gDate.Year, false));
+            this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
+            this.jDate.SetLeapYear(this.IsLeapYear(this.jDate.Year, true));
+            return this.gDate;
+        }
+
+        /// <summary>
+        /// Sets new jalali value
+        /// </summary>
+        /// <param name="year"></param>
+        /// <param name="month"></param>
+        /// <param name="day"></param>
+        /// <param name="hour"></param>
+        /// <param name="minute"></param>
+        /// <param name="second"></param>
+        /// <param name="millisecond"></param>
+        /// <returns>new JAlali Date</returns>
+        public JalaliDate SetNewJalali(int year, int month, int day,
+            int hour, int minute, int second, int millisecond)
+        {
+            jDate.SetDateTime(year, month, day, hour, minute, second, millisecond);
+            // Jalali day overflow is normalised the same way, through the Julian day and back.
+            this.setJulian(this.persian_to_jd(
+                year, month, day));
+            this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
+            this.jDate.SetLeapYear(this.IsLeapYear(this.jDate.Year, true));
+            this.gDate.SetFirstDayOfYear(GregorianFirstDayOfYear(this.gDate.Year));
+            this.gDate.SetLeapYear(this.IsLeapYear(this.gDate.Year, false));
+            return this.jDate;
+        }
+
+        /// <summary>
+        /// Translates Jalali to Gregorian
+        /// </summary>
+        /// <param name="jalaliDate">a jalali date</param>
+        /// <returns>an int array, Gregorian date</returns>
+        public int[] SetFromJalali(int[] jalaliDate)
+        {
+            // Expects at least three elements in year, month, day order, otherwise the indexing
+            // throws. Returns a new year, month, day array.
+            this.setJulian(this.persian_to_jd(
+                jalaliDate[0], jalaliDate[1], jalaliDate[2]));
+            int[] gregorianDate = new int[3];
+            gregorianDate[0] = this.gDate.Year;
+            gregorianDate[1] = this.gDate.Month;
+            gregorianDate[2] = this.gDate.Day;
+            return gregorianDate;
+        }
+
+        /// <summary>
+        /// Compares two gregorian date
+        /// </summary>
+        /// <param name="baseDate">comparing date</param>
+        /// <param name="newDate">the date to compare with</param>
+        /// <param name="absolute">if absolute, regardless is given dates what order, returns days from base</param>
+        /// <returns></returns>
+        public double CompareDate(GregorianDate baseDate, GregorianDate newDate, bool absolute)
+        {
+            double b = this.gregorian_to_jd(baseDate.Year, baseDate.Month, baseDate.Day);
+            double n = this.gregorian_to_jd(newDate.Year, newDate.Month, newDate.Day);
+            // Whole-day difference in Julian days, positive when newDate is later. The time of day
+            // is ignored.
+            return absolute ? Math.Abs((n - b)) : (n - b);
+        }
+
+        /// <summary>
+        /// Compares two Jalali date
+        /// </summary>
+        /// <param name="baseDate">comparing date</param>
+        /// <param name="newDate">the date to compare with</param>
+        /// <param name="absolute">if absolute, regardless is given dates what order, returns days from base</param>
+        /// <returns></returns>
+        public double CompareDate(JalaliDate baseDate, JalaliDate newDate, bool absolute)
+        {
+            double b = this.persian_to_jd(baseDate.Year, baseDate.Month, baseDate.Day);
+            double n = this.persian_to_jd(newDate.Year, newDate.Month, newDate.Day);
+            // Same difference computed from the Jalali side. For the same two days, both overloads
+            // return the same number.
+            return absolute ? Math.Abs((n - b)) : (n - b);
+        }
+
+        /// <summary>
+        /// Calculates weekday of a jalali date
+        /// </summary>
+        /// <param name="year"></param>
+        /// <param name="month"></param>
+        /// <param name="day"></param>
+        /// <returns></returns>
+        internal JalaliEnWeekdays GetJalaliWeekday(int year, int month, int day)
+        {
+            this.jDate.SetDate(year, month, day);
+            this.setJulian(this.persian_to_jd(jDate.Year, jDate.Month, jDate.Day));
+            // Returns the weekday of the normalised date, since setJulian recomputes jDate.
+            return this.jDate.DayOfWeekEn;
+        }
+
+        /// <summary>
+        /// Calculates weekday of a gregorian date
+        /// </summary>
+        /// <param name="year"></param>
+        /// <param name="month"></param>
+        /// <param name="day"></param>
+        /// <returns></returns>
+        internal GregorianWeekdays GetGregorianWeekday(int year, int month, int day)
+        {
+            this.gDate.SetDate(year, month, day);
+            this.updateFromGregorian();
+            return this.gDate.DayOfWeek;
+        }
+
+        /// <summary>
+        /// Calculates first day of a jalali year
+        /// </summary>
+        /// <param name="year"></param>
+        /// <returns></returns>
+        internal JalaliEnWeekdays PersianFirstDayOfYear(int year)
+        {
+            // Repeats persian_to_jd for Farvardin 1, then converts to a Gregorian date and back to
+            // a Julian day to get its weekday.
+            double epBase = year - (year >= 0 ? 474 : 473);
+            double epYear = 474 + (int)mod(epBase, 2820);
+            double td = 1 + Math.Floor((epYear * 682 - 110) / 2816d) +
+                     (epYear - 1) * 365 +
+                     Math.Floor(epBase / 2820d) * 1029983 +
+                     (Constants.PERSIAN_EPOCH - 1);
+            #region Gregorian
+            // Same steps as jyear, but written into local variables so the converter's fields stay
+            // unchanged.
+            td += 0.5;
+            double nd = Math.Floor(td);
+            double dt = td - nd;
+            double j;
+            if (nd < 2299161)
+                j = nd;
+            else
+            {
+                double ac = Math.Floor((nd - 1867216.25) / 36524.25);
+                j = nd + 1 + ac - Math.Floor(ac / 4);
+            }
+            double cd = j + 1524;
+            double ai = Math.Floor((cd - 122.1) / 365.25);
+            double af = Math.Floor(365.25 * ai);
+            double ag = Math.Floor((cd - af) / 30.6001);
+            double ah = Math.Floor(ag < 14 ? ag - 1 : ag - 13);
+            year = (int)Math.Floor(ah > 2 ? ai - 4716 : ai - 4715);
+            int month = (int)ah;
+            int day = (int)Math.Floor(cd - af - Math.Floor(30.6001 * ag) + dt);
+            #endregion
+
+            // Here y holds the month and m the year. They are adjusted the same way as in
+            // gregorian_to_jd.
+            double y = month;
+            double m = year;
+            if (y <= 2)
+            {
+                m -= 1;
+                y += 12;
+            }
+            /* For dates in the Gregorian calendar:
+				GREGORIAN_EPOCH is 1721425.5 */
+            double g;
+            if (year < 1582 || (year == 1582 && (month < 9 || (month == 9 && day < 5))))
+                g = 0;
+            else
+            {
+                double a = Math.Floor(m / 100d);
+                g = 2 - a + Math.Floor(a / 4);
+            }
+            double j1 = Math.Floor(365.25 * (m + 4716)) +
+                    Math.Floor(30.6001 * (y + 1)) + day + g - 1524.5;
+            // Same weekday formula as jwday, cast to the Jalali weekday enum with the same
+            // numbering.
+            return (JalaliEnWeekdays)(int)(Math.Floor(j1 + 1.5) % 7);
+        }
+
+        /// <summary>
+        /// Calculates first day of a gregorian year
+        /// </summary>
+        /// <param name="year"></param>
+        /// <returns></returns>
+        internal GregorianWeekdays GregorianFirstDayOfYear(int year)
+        {
+            // Month 1 always takes the Jan/Feb branch, so the year is decreased and the month
+            // becomes 13 without a test.
+            int month = 1;
+            int day = 1;
+            //Gregorian To Julian
+            double y = month;
+            double m = year;
+            m -= 1;
+            y += 12;
+            /* For dates in the Gregorian calendar:
+				GREGORIAN_EPOCH is 1721425.5 */
+            double g;
+            if (year < 1582 || (year == 1582 && (month < 9 || (month == 9 && day < 5))))
+                g = 0;
+            else
+            {
+                double a = Math.Floor(m / 100);
+                g = 2 - a + Math.Floor(a / 4);
+            }
+            // Julian day of 1 January of the given year. Its weekday uses the same numbering as
+            // jwday.
+            double j = Math.Floor(365.25 * (m + 4716)) +
+                    Math.Floor(30.6001 * (y + 1)) + day + g - 1524.5;
+
+            return (GregorianWeekdays)(int)(Math.Floor(j + 1.5) % 7);
+        }
+
+        /// <summary>
+        /// Calculates if a year is leapYear
+        /// </summary>
+        /// <param name="year"></param>
+        /// <param name="isJalali">if isn't jalali calc gregorian</param>
+        /// <returns></returns>
+        internal bool IsLeapYear(int year, bool isJalali)
+        {
+            if (isJalali)
+            {
+                // Leap test within the 2820-year cycle. Adding 38 lines the year up with the
+                // cycle's 128-year subcycles.
+                int d = ((year + 38) % 2820);
+                //2346, 2474, 2602, and 2730 over each 2820-year cycle
+                int bb = d % 128;
+                if (bb == 0)
+                    return true;
+                // After the first 29 years, the rest of each subcycle repeats in 33-year blocks.
+                // Remainders of 5, 9, 13 and so on are leap, but 1 is not.
+                if (bb > 29)
+                    bb -= 29;
+                while (bb > 33) bb -= 33;
+                if (bb > 1 && bb % 4 == 1)
+                    return true;
+                return false;
+            }
+            else
+            {
+                // Gregorian rule: 1900 is not a leap year, but 2000 and 2024 are.
+                if (year % 100 == 0)
+                {
+                    if (year % 400 == 0)
+                        return true;
+                    return false;
+                }
+                if (year % 4 == 0)
+                    return true;
+                return false;
+            }
+        }
+    }
+}
