@@ -278,7 +278,7 @@ namespace Lannenix.Globalization
         /// <returns>a month name as string</returns>
         public GregorianMonths GetMonthName(int month)
         {
-            return (GregorianMonths)month;
+            return (GregorianMonths)(month - 1);
         }
 
 
@@ -304,7 +304,7 @@ namespace Lannenix.Globalization
         public int GetDaysToMonth(int year, int month)
         {
             int[] daysToMonth;
-            if (dConvertor.IsLeapYear(year, false))
+            if (new DateConvertor().IsLeapYear(year, false))
                 daysToMonth = new int[] { 0, 31, 60, 91, 121, 152, 182, 213,
                     244, 274, 305, 335, 366 };
             else
@@ -422,6 +422,9 @@ namespace Lannenix.Globalization
             int hour, int minute, int second, int millisecond)
         {
             #region Wind
+            // A date that the converter handed back has no converter of its own.
+            if (this.dConvertor == null)
+                this.dConvertor = new DateConvertor();
             // The products are int before widening to double, so the same range limit applies as
             // in the constructor.
             double totalTime = hour * 3600000 + minute * 60000 +

@@ -52,13 +52,13 @@ namespace Lannenix.Globalization
             pMillisecond = (totalTime % 86400000 % 3600000 % 60000 % 1000);
 
             this.dConvertor = new DateConvertor();
-            // Unlike the Gregorian constructor, this and the lines below use the raw year, month
-            // and day arguments rather than the carried pYear and pMonth.
-            pDayOfWeekEn = dConvertor.GetJalaliWeekday(year, month, day);
+            // Weekday and year data use the carried year, month and day, as in the Gregorian
+            // constructor.
+            pDayOfWeekEn = dConvertor.GetJalaliWeekday(pYear, pMonth, pDay);
             pDayOfWeekFa = (JalaliFaWeekdays)pDayOfWeekEn;
-            pFirstDayOfYearEn = dConvertor.PersianFirstDayOfYear(year);
+            pFirstDayOfYearEn = dConvertor.PersianFirstDayOfYear(pYear);
             pFirstDayOfYearFa = (JalaliFaWeekdays)pFirstDayOfYearEn;
-            pIsLeapYear = dConvertor.IsLeapYear(year, true);
+            pIsLeapYear = dConvertor.IsLeapYear(pYear, true);
             // Months 1 to 6 have 31 days, months 7 to 11 have 30, and month 12 has 30 in a leap
             // year and 29 otherwise. So only the last entry changes.
             if (pIsLeapYear)
@@ -67,8 +67,8 @@ namespace Lannenix.Globalization
             else
                 pDaysToMonth = new int[] { 0, 31, 62, 93, 124, 155, 186, 216,
                     246, 276, 306, 336, 365 };
-            // Indexes with the raw month argument, which must be between 1 and 12.
-            pDayOfYear = pDaysToMonth[month - 1] + day; 
+            // Needs pMonth between 1 and 12, otherwise the index throws.
+            pDayOfYear = pDaysToMonth[pMonth - 1] + pDay; 
         }
 
         public JalaliDate(int year, int month, int day,
@@ -263,7 +263,7 @@ namespace Lannenix.Globalization
         /// <returns>a month name as string</returns>
         public JalaliEnMonths GetEnMonthName(int month)
         {
-            return (JalaliEnMonths)month;
+            return (JalaliEnMonths)(month - 1);
         }
 
         /// <summary>
@@ -273,7 +273,7 @@ namespace Lannenix.Globalization
         /// <returns>a month name as string</returns>
         public JalaliFaMonths GetFaMonthName(int month)
         {
-            return (JalaliFaMonths)month;
+            return (JalaliFaMonths)(month - 1);
         }
 
 
@@ -299,7 +299,7 @@ namespace Lannenix.Globalization
         public int GetDaysToMonth(int year, int month)
         {
             int[] daysToMonth;
-            if (dConvertor.IsLeapYear(year, true))
+            if (new DateConvertor().IsLeapYear(year, true))
                 daysToMonth = new int[] { 0, 31, 62, 93, 124, 155, 186, 216,
                     246, 276, 306, 336, 366 };
             else
@@ -420,6 +420,9 @@ namespace Lannenix.Globalization
             int hour, int minute, int second, int millisecond)
         {
             #region Wind
+            // A date that the converter handed back has no converter of its own.
+            if (this.dConvertor == null)
+                this.dConvertor = new DateConvertor();
             // int products before widening, so hour must stay below about 596.
             double totalTime = hour * 3600000 + minute * 60000 +
                 second * 1000 + millisecond;

@@ -57,4 +57,35 @@ namespace Lannenix.Globalization {
         Shanbeh,
         None
     }
+
+    /// <summary>
+    /// Declared from Sunday, in the order that jwday numbers the days, as JalaliEnWeekdays.
+    /// </summary>
+    public enum GregorianWeekdays {
+        Sunday,
+        Monday,
+        Tuesday,
+        Wednesday,
+        Thursday,
+        Friday,
+        Saturday
+    }
+
+    /// <summary>
+    /// Declared in calendar order, so the zero-based value plus one is the month number.
+    /// </summary>
+    public enum GregorianMonths {
+        January,
+        February,
+        March,
+        April,
+        May,
+        June,
+        July,
+        August,
+        September,
+        October,
+        November,
+        December
+    }
 }
