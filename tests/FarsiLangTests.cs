@@ -19,7 +19,8 @@ namespace FarsiLang.Tests
 		[InlineData("ب", "ﺏ")]
 		[InlineData("ب ب", "ﺏ ﺏ")]
 		[InlineData("لا", "ﻻ")]
-		[InlineData("ab یک", "کی ba")]
+		[InlineData("ab یک", "کی ab")]
+		[InlineData("سال 1403/09/22 و ab cd", "ab cd ﻭ 1403/09/22 ﻝﺎﺳ")]
 		public void IniWordJoiningRules(string word, string shaped)
 		{
 			Assert.Equal(shaped, TelnofenFarsiLang.IniWord(word));

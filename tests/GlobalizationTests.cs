@@ -8,8 +8,9 @@ namespace Lannenix.Globalization.Tests
         [Fact]
         public void GregorianConvertsToJalali()
         {
-            JalaliDate j = new DateConvertor().ConvertFrom(new DateTime(1979, 2, 11));
+            JalaliDate j = new DateConvertor().ConvertFrom(new DateTime(1979, 2, 11, 9, 30, 0));
             Assert.Equal("1357/11/22", j.ToString('/'));
+            Assert.Equal(new[] { 9, 30 }, new[] { j.Hour, j.Minute });
             Assert.Equal(JalaliEnWeekdays.Yekshanbeh, j.DayOfWeekEn);
 
             GregorianDate g = new GregorianDate(2000, 1, 1, 0, 0, 0, 0);
@@ -25,9 +26,10 @@ namespace Lannenix.Globalization.Tests
         [Fact]
         public void JalaliConvertsToGregorian()
         {
-            JalaliDate j = new JalaliDate(1403, 1, 1, 0, 0, 0, 0);
+            JalaliDate j = new JalaliDate(1403, 1, 1, 9, 0, 0, 0);
             GregorianDate g = new DateConvertor().ConvertFrom(ref j);
             Assert.Equal("2024/03/20", g.ToString('/'));
+            Assert.Equal(new[] { 9, 9 }, new[] { g.Hour, j.Hour });
             Assert.Equal(GregorianWeekdays.Wednesday, g.DayOfWeek);
             Assert.Equal(new[] { 2024, 3, 20 }, new DateConvertor().SetFromJalali(new[] { 1403, 1, 1 }));
         }
@@ -73,6 +75,7 @@ namespace Lannenix.Globalization.Tests
             Assert.Equal(JalaliEnWeekdays.Chaharshanbeh, j.FirstDayOfYearEn);
             Assert.False(j.IsLeapYear);
             Assert.Equal(32, j.DayOfYear);
+            Assert.Equal(JalaliEnWeekdays.Doshanbeh, new JalaliDate(1403, 7, 1, 24, 0, 0, 0).DayOfWeekEn);
         }
 
         [Fact]
@@ -87,6 +90,12 @@ namespace Lannenix.Globalization.Tests
             Assert.Equal("2025/03/14", g.ToString('/'));
             Assert.Equal(1, g.Hour);
             Assert.Equal(29, g.GetDaysToMonth(2024, 2));
+
+            Assert.Equal("2024/01/26", new GregorianDate(2024, 1, 1, 0, 0, 0, 0).AddHour(600).ToString('/'));
+            Assert.Equal("2024/01/26", new GregorianDate(2024, 1, 1, 0, 0, 0, 0).AddMinute(36000).ToString('/'));
+            g = new GregorianDate(2024, 3, 1, 1, 0, 0, 0).AddHour(-2);
+            Assert.Equal(new[] { 2024, 2, 29, 23 }, new[] { g.Year, g.Month, g.Day, g.Hour });
+            Assert.Equal("2022/12/01", new GregorianDate(2024, 2, 1, 0, 0, 0, 0).AddMonths(-14).ToString('/'));
         }
 
         [Fact]
@@ -99,9 +108,14 @@ namespace Lannenix.Globalization.Tests
             Assert.Equal("1397/02/08", j.ToString('/'));
             j = j.AddHour(24).AddMinute(1440).AddSecond(86400).AddMillisecond(86400000);
             Assert.Equal("1397/02/12", j.ToString('/'));
+            Assert.Equal(10, j.Hour);
             Assert.Equal(29, j.GetDaysToMonth(1396, 12));
 
             Assert.Equal("1378/10/12", new JalaliDate(new DateTime(2000, 1, 1)).AddDays(1).ToString('/'));
+            Assert.Equal("1403/01/26", new JalaliDate(1403, 1, 1, 0, 0, 0, 0).AddHour(600).ToString('/'));
+            j = new JalaliDate(1403, 1, 1, 1, 0, 0, 0).AddHour(-2);
+            Assert.Equal(new[] { 1402, 12, 29, 23 }, new[] { j.Year, j.Month, j.Day, j.Hour });
+            Assert.Equal("1402/11/10", new JalaliDate(1403, 2, 10, 0, 0, 0, 0).AddMonths(-3).ToString('/'));
         }
 
         [Fact]
@@ -159,7 +173,9 @@ namespace Lannenix.Globalization.Tests
             Assert.Equal(GregorianWeekdays.Thursday, g.DayOfWeek);
             Assert.Equal(32, g.DayOfYear);
             Assert.Equal(8, g.Hour);
-            Assert.Equal("1403/02/01", c.SetNewJalali(1403, 1, 32, 0, 0, 0, 0).ToString('/'));
+            JalaliDate j = c.SetNewJalali(1403, 1, 32, 8, 15, 30, 250);
+            Assert.Equal("1403/02/01", j.ToString('/'));
+            Assert.Equal(new[] { 8, 15, 30, 250 }, new[] { j.Hour, j.Minute, j.Second, j.MilliSecond });
         }
 
         [Fact]
@@ -169,7 +185,7 @@ namespace Lannenix.Globalization.Tests
             AssertClock(utc, TimeSpan.GetUniversalTime());
             AssertClock(DateTime.Now, TimeSpan.GetLocalTime());
             AssertClock(utc.AddMinutes(210), TimeSpan.GetTehranTime());
-            int month = new JalaliDate(DateTime.Now).Month;
+            int month = new JalaliDate(utc.AddMinutes(210)).Month;
             AssertClock(utc.AddMinutes(month < 7 ? 270 : 210), TimeSpan.GetTehranDayLightTime());
 
             GregorianDate may = new GregorianDate(2024, 5, 1, 0, 0, 0, 0);

@@ -193,10 +193,8 @@ namespace Lannenix.Globalization
             else
                 b = (int)Math.Ceiling(((ai - 6.0) / 30.0));
             j = (int)(jd - persian_to_jd(a, b, 1)) + 1;
-            // Sets the time of day from the current UTC clock plus 3:30, not from the converted
-            // date. For example, 20:45 UTC gives hour (75 / 60 + 3 + 20) % 24 = 0 and minute 75 %
-            // 60 = 15.
-            this.jDate.SetDateTime(a, b, j, ((DateTime.UtcNow.Minute + 30) / 60 + 3 + DateTime.UtcNow.Hour) % 24, (DateTime.UtcNow.Minute + 30) % 60, DateTime.UtcNow.Second, DateTime.UtcNow.Millisecond);
+            // The time of day is the one of the Gregorian date that was converted.
+            this.jDate.SetDateTime(a, b, j, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
         }
 
         /// <summary>
@@ -244,8 +242,8 @@ namespace Lannenix.Globalization
         /// <returns>Jalali Date</returns>
         public JalaliDate ConvertFrom(DateTime date)
         {
-            // Uses only the date part of the DateTime. The time on the result comes from
-            // jd_to_persian.
+            // The time on the result is the one of the DateTime, handed on through gDate.
+            this.gDate.SetDateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second, date.Millisecond);
             var j = this.gregorian_to_jd(date.Year, date.Month, date.Day);
             this.julianDay = j;
             this.jd_to_persian(ref j);
@@ -287,8 +285,8 @@ namespace Lannenix.Globalization
         public GregorianDate ConvertFrom(ref JalaliDate date)
         {
             this.jDate = date;
-            // Overwrites gDate entirely with the converted date. The time part is kept from the
-            // converter's previous gDate.
+            // Overwrites gDate entirely with the converted date and the time of the given date.
+            this.gDate.SetDateTime(this.gDate.Year, this.gDate.Month, this.gDate.Day, date.Hour, date.Minute, date.Second, date.MilliSecond);
             this.setJulian(this.persian_to_jd(this.jDate.Year, this.jDate.Month,
                 this.jDate.Day));
             this.jDate.SetFirstDayOfYear(PersianFirstDayOfYear(this.jDate.Year));
@@ -339,6 +337,7 @@ namespace Lannenix.Globalization
             int hour, int minute, int second, int millisecond)
         {
             jDate.SetDateTime(year, month, day, hour, minute, second, millisecond);
+            this.gDate.SetDateTime(this.gDate.Year, this.gDate.Month, this.gDate.Day, hour, minute, second, millisecond);
             // Jalali day overflow is normalised the same way, through the Julian day and back.
             this.setJulian(this.persian_to_jd(
                 year, month, day));

@@ -102,8 +102,8 @@ namespace Lannenix.Globalization
         /// <param name="month"></param>
         /// <param name="day"></param>
         public GregorianDate(int year, int month, int day)
-            : this(year, month, day, DateTime.Now.Hour, DateTime.Now.Minute, 
-            DateTime.Now.Second, DateTime.Now.Millisecond)
+            // One clock reading: the milliseconds of the day carry into hour, minute and second.
+            : this(year, month, day, 0, 0, 0, (int)DateTime.Now.TimeOfDay.TotalMilliseconds)
         { }
 
         /// <summary>
@@ -425,14 +425,14 @@ namespace Lannenix.Globalization
             // A date that the converter handed back has no converter of its own.
             if (this.dConvertor == null)
                 this.dConvertor = new DateConvertor();
-            // The products are int before widening to double, so the same range limit applies as
-            // in the constructor.
-            double totalTime = hour * 3600000 + minute * 60000 +
-                second * 1000 + millisecond;
-            if (month > 12)
+            // The products are double, so several hundred hours do not overflow.
+            double totalTime = hour * 3600000d + minute * 60000d +
+                second * 1000d + millisecond;
+            // Months above 12 carry into years and months below 1 borrow from them.
+            if (month > 12 || month < 1)
             {
-                pYear = year + (month - 1) / 12;
-                pMonth = (month - 1) % 12 + 1;
+                pYear = year + (int)Math.Floor((month - 1) / 12d);
+                pMonth = month - (pYear - year) * 12;
             }
             else
             {
@@ -441,7 +441,9 @@ namespace Lannenix.Globalization
             }
             // Time carries into the day, but the day is not carried into the month. The
             // converter's Julian round trip does that.
-            pDay = day + (int)(totalTime / 86400000);
+            pDay = day + (int)Math.Floor(totalTime / 86400000);
+            // A negative time borrows whole days, so the fields below stay within their day.
+            totalTime -= (pDay - day) * 86400000d;
             pHour = (int)((totalTime % 86400000) / 3600000);
             pMinute = (int)((totalTime % 86400000 % 3600000) / 60000);
             pSecond = (int)((totalTime % 86400000 % 3600000 % 60000) / 1000);

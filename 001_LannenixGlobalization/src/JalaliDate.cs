@@ -77,8 +77,8 @@ namespace Lannenix.Globalization
         { }
 
         public JalaliDate(int year, int month, int day)
-            : this(year, month, day, DateTime.Now.Hour, DateTime.Now.Minute,
-            DateTime.Now.Second, DateTime.Now.Millisecond)
+            // One clock reading: the milliseconds of the day carry into hour, minute and second.
+            : this(year, month, day, 0, 0, 0, (int)DateTime.Now.TimeOfDay.TotalMilliseconds)
         { }
         /// <summary>
         /// Sets Jalali attributes by Microsoft .Net DateTime
@@ -87,7 +87,7 @@ namespace Lannenix.Globalization
         public JalaliDate(DateTime date)
         {
             // Goes through a Gregorian struct and replaces this whole value with the converter's
-            // Jalali result. Its time of day comes from jd_to_persian.
+            // Jalali result, which keeps the time of day of the DateTime.
             GregorianDate gDate = new GregorianDate(date);
             this.dConvertor = new DateConvertor();
             this = this.dConvertor.ConvertFrom(ref gDate);
@@ -423,13 +423,14 @@ namespace Lannenix.Globalization
             // A date that the converter handed back has no converter of its own.
             if (this.dConvertor == null)
                 this.dConvertor = new DateConvertor();
-            // int products before widening, so hour must stay below about 596.
-            double totalTime = hour * 3600000 + minute * 60000 +
-                second * 1000 + millisecond;
-            if (month > 12)
+            // The products are double, so several hundred hours do not overflow.
+            double totalTime = hour * 3600000d + minute * 60000d +
+                second * 1000d + millisecond;
+            // Months above 12 carry into years and months below 1 borrow from them.
+            if (month > 12 || month < 1)
             {
-                pYear = year + (month - 1) / 12;
-                pMonth = (month - 1) % 12 + 1;
+                pYear = year + (int)Math.Floor((month - 1) / 12d);
+                pMonth = month - (pYear - year) * 12;
             }
             else
             {
@@ -437,7 +438,9 @@ namespace Lannenix.Globalization
                 pMonth = month;
             }
             // Time carries into the day only. Month overflow in the day is left to the converter.
-            pDay = day + (int)(totalTime / 86400000);
+            pDay = day + (int)Math.Floor(totalTime / 86400000);
+            // A negative time borrows whole days, so the fields below stay within their day.
+            totalTime -= (pDay - day) * 86400000d;
             pHour = (int)((totalTime % 86400000) / 3600000);
             pMinute = (int)((totalTime % 86400000 % 3600000) / 60000);
             pSecond = (int)((totalTime % 86400000 % 3600000 % 60000) / 1000);

@@ -7,14 +7,14 @@ namespace Lannenix.Globalization {
     /// </summary>
     public sealed class TimeSpan {
         public TimeSpan() {
-            // Each field reads the clock separately, so a second or hour boundary can fall between
-            // reads and mix values.
-            pMilliSecond = DateTime.UtcNow.Millisecond;
-            pSecond = DateTime.UtcNow.Second;
-            pMinute = DateTime.UtcNow.Minute;
-            pHour = DateTime.UtcNow.Hour;
-            // The month comes from local DateTime.Now while the time fields come from UTC.
-            month = new DateConvertor().ConvertFrom(DateTime.Now).Month;
+            // The clock is read once, so all fields come from the same moment.
+            DateTime utc = DateTime.UtcNow;
+            pMilliSecond = utc.Millisecond;
+            pSecond = utc.Second;
+            pMinute = utc.Minute;
+            pHour = utc.Hour;
+            // The month is Tehran's (UTC + 3:30), which decides the daylight offset.
+            month = new DateConvertor().ConvertFrom(utc.AddMinutes(210)).Month;
         }
         public TimeSpan(ref JalaliDate date) {
             pMilliSecond = date.MilliSecond;
@@ -32,36 +32,40 @@ namespace Lannenix.Globalization {
         }
 
         public void ToLocalTime() {
-            pMilliSecond = DateTime.Now.Millisecond;
-            pSecond = DateTime.Now.Second;
-            pMinute = DateTime.Now.Minute;
-            pHour = DateTime.Now.Hour;
+            DateTime now = DateTime.Now;
+            pMilliSecond = now.Millisecond;
+            pSecond = now.Second;
+            pMinute = now.Minute;
+            pHour = now.Hour;
         }
         public void ToTehranDayLightTime() {
-            pMilliSecond = DateTime.UtcNow.Millisecond;
-            pSecond = DateTime.UtcNow.Second;
+            DateTime utc = DateTime.UtcNow;
+            pMilliSecond = utc.Millisecond;
+            pSecond = utc.Second;
             // Tehran is 30 minutes off the hour, so the minute wraps and carries into the hour.
-            pMinute = (DateTime.UtcNow.Minute + 30) % 60;
+            pMinute = (utc.Minute + 30) % 60;
             // Months are 1-based here: 1 to 6 use the +4:30 offset, 7 to 12 use +3:30.
             if (month < 7) {
                 // Example: UTC 22:45 in month 2 gives minute 15, hour (1 + 4 + 22) % 24 = 3.
-                pHour = ((DateTime.UtcNow.Minute + 30) / 60 + 4 + DateTime.UtcNow.Hour) % 24;
+                pHour = ((utc.Minute + 30) / 60 + 4 + utc.Hour) % 24;
             } else {
-                pHour = ((DateTime.UtcNow.Minute + 30) / 60 + 3 + DateTime.UtcNow.Hour) % 24;
+                pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % 24;
             }
         }
         public void ToTehranTime() {
-            pMilliSecond = DateTime.UtcNow.Millisecond;
-            pSecond = DateTime.UtcNow.Second;
-            pMinute = (DateTime.UtcNow.Minute + 30) % 60;
+            DateTime utc = DateTime.UtcNow;
+            pMilliSecond = utc.Millisecond;
+            pSecond = utc.Second;
+            pMinute = (utc.Minute + 30) % 60;
             // Fixed +3:30 offset, with no month check.
-            pHour = ((DateTime.UtcNow.Minute + 30) / 60 + 3 + DateTime.UtcNow.Hour) % 24;
+            pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % 24;
         }
         public void ToUniversalTime() {
-            pMilliSecond = DateTime.UtcNow.Millisecond;
-            pSecond = DateTime.UtcNow.Second;
-            pMinute = DateTime.UtcNow.Minute;
-            pHour = DateTime.UtcNow.Hour;
+            DateTime utc = DateTime.UtcNow;
+            pMilliSecond = utc.Millisecond;
+            pSecond = utc.Second;
+            pMinute = utc.Minute;
+            pHour = utc.Hour;
         }
 
         /// <summary>

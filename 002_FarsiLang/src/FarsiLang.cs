@@ -180,7 +180,8 @@ namespace FarsiLang
 			return result;
 		}
 		/// <summary>
-		/// Shapes one string and returns it reversed, in visual left-to-right order. Form codes
+		/// Shapes one string and returns it reversed, in visual left-to-right order, with runs of
+		/// digits and Latin letters kept in their own order. Form codes
 		/// passed to IniChar: 1 initial, 2 final, 3 medial, 4 isolated. An empty Word gives "". A
 		/// null Word throws on Word.Length.
 		/// </summary>
@@ -256,6 +257,21 @@ namespace FarsiLang
 					{
 						shaped = IniChar(letter, 4);
 					}
+				}
+				else if (char.IsDigit(letter) || (char.IsLetter(letter) && letter < '\u0590'))
+				{
+					// Digits and Latin letters read left to right, so their run, with the spaces and
+					// signs inside it, is copied in its own order.
+					int start = index;
+					for (int before = index - 1; before > - 1 && ! (char.IsLetter(Word[before]) && Word[before] >= '\u0590'); before--)
+					{
+						if (char.IsLetterOrDigit(Word[before]))
+						{
+							start = before;
+						}
+					}
+					shaped = Word.Substring(start, index - start + 1);
+					index = start;
 				}
 				else
 				{
