@@ -112,39 +112,39 @@ namespace Lannenix.Globalization
         }
 
         /// <summary>
-        /// Calculates Gregorian Year From jd
+        /// Calculates Gregorian Date From jd
         /// </summary>
         /// <param name="td">Julian Day</param>
-        private void jyear(double td)
+        private void jd_to_gregorian(double td)
         {
-            // Shifts from noon-based to midnight-based days. b keeps the fraction of the day,
-            // which is added back into the day number.
+            // Shifts from noon-based to midnight-based days. dayFraction keeps the fraction of the
+            // day, which is added back into the day number.
             td += 0.5;
-            double a = Math.Floor(td);
-            double b = td - a;
-            double j;
+            double wholeDay = Math.Floor(td);
+            double dayFraction = td - wholeDay;
+            double correctedDay;
             // Julian day 2299161 is the Gregorian changeover. Days before it skip the century
             // correction.
-            if (a < 2299161)
-                j = a;
+            if (wholeDay < 2299161)
+                correctedDay = wholeDay;
             else
             {
-                double ac = Math.Floor((a - 1867216.25) / 36524.25);
-                j = a + 1 + ac - Math.Floor(ac / 4);
+                double centuries = Math.Floor((wholeDay - 1867216.25) / 36524.25);
+                correctedDay = wholeDay + 1 + centuries - Math.Floor(centuries / 4);
             }
-            double ad = j + 1524;
-            double ae = Math.Floor((ad - 122.1) / 365.25);
-            double af = Math.Floor(365.25 * ae);
-            double ag = Math.Floor((ad - af) / 30.6001);
+            double shiftedDay = correctedDay + 1524;
+            double yearCount = Math.Floor((shiftedDay - 122.1) / 365.25);
+            double yearDays = Math.Floor(365.25 * yearCount);
+            double monthCount = Math.Floor((shiftedDay - yearDays) / 30.6001);
             // Turns the 4-to-15 March-based month back into 1 to 12. Months 1 and 2 belong to the
             // next year, which is why the year offset is 4715 rather than 4716.
-            double ah = Math.Floor(ag < 14 ? ag - 1 : ag - 13);
-            int ai = (int)Math.Floor(ah > 2 ? ae - 4716 : ae - 4715);
-            int aj = (int)ah;
-            int ak = (int)Math.Floor(ad - af - Math.Floor(30.6001 * ag) + b);
+            double monthNumber = Math.Floor(monthCount < 14 ? monthCount - 1 : monthCount - 13);
+            int year = (int)Math.Floor(monthNumber > 2 ? yearCount - 4716 : yearCount - 4715);
+            int month = (int)monthNumber;
+            int day = (int)Math.Floor(shiftedDay - yearDays - Math.Floor(30.6001 * monthCount) + dayFraction);
             // Only the date changes. Hour, minute, second and millisecond keep their current
             // values in gDate.
-            this.gDate.SetDateTime(ai, aj, ak, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
+            this.gDate.SetDateTime(year, month, day, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Lannenix.Globalization
         {
             // Rebuilds gDate from julianDay and then runs back through updateFromGregorian. Day
             // overflow such as 31 February is therefore normalised to a real date.
-            this.jyear(this.julianDay);
+            this.jd_to_gregorian(this.julianDay);
             this.updateFromGregorian();
         }
 
@@ -443,27 +443,27 @@ namespace Lannenix.Globalization
                      Math.Floor(epBase / 2820d) * 1029983 +
                      (Constants.PERSIAN_EPOCH - 1);
             #region Gregorian
-            // Same steps as jyear, but written into local variables so the converter's fields stay
-            // unchanged.
+            // Same steps as jd_to_gregorian, but written into local variables so the converter's
+            // fields stay unchanged.
             td += 0.5;
-            double nd = Math.Floor(td);
-            double dt = td - nd;
-            double j;
-            if (nd < 2299161)
-                j = nd;
+            double wholeDay = Math.Floor(td);
+            double dayFraction = td - wholeDay;
+            double correctedDay;
+            if (wholeDay < 2299161)
+                correctedDay = wholeDay;
             else
             {
-                double ac = Math.Floor((nd - 1867216.25) / 36524.25);
-                j = nd + 1 + ac - Math.Floor(ac / 4);
+                double centuries = Math.Floor((wholeDay - 1867216.25) / 36524.25);
+                correctedDay = wholeDay + 1 + centuries - Math.Floor(centuries / 4);
             }
-            double cd = j + 1524;
-            double ai = Math.Floor((cd - 122.1) / 365.25);
-            double af = Math.Floor(365.25 * ai);
-            double ag = Math.Floor((cd - af) / 30.6001);
-            double ah = Math.Floor(ag < 14 ? ag - 1 : ag - 13);
-            year = (int)Math.Floor(ah > 2 ? ai - 4716 : ai - 4715);
-            int month = (int)ah;
-            int day = (int)Math.Floor(cd - af - Math.Floor(30.6001 * ag) + dt);
+            double shiftedDay = correctedDay + 1524;
+            double yearCount = Math.Floor((shiftedDay - 122.1) / 365.25);
+            double yearDays = Math.Floor(365.25 * yearCount);
+            double monthCount = Math.Floor((shiftedDay - yearDays) / 30.6001);
+            double monthNumber = Math.Floor(monthCount < 14 ? monthCount - 1 : monthCount - 13);
+            year = (int)Math.Floor(monthNumber > 2 ? yearCount - 4716 : yearCount - 4715);
+            int month = (int)monthNumber;
+            int day = (int)Math.Floor(shiftedDay - yearDays - Math.Floor(30.6001 * monthCount) + dayFraction);
             #endregion
 
             // Here y holds the month and m the year. They are adjusted the same way as in
