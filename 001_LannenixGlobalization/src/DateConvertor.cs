@@ -41,29 +41,30 @@ namespace Lannenix.Globalization
         {
             // Returns a Julian day ending in .5, because Julian days start at noon. For example,
             // 2000-01-01 gives 2451544.5.
-            double a, b;
-            double j = mon;
-            double ac = year;
+            double century, centuryCorrection;
+            double countedMonth = mon;
+            double countedYear = year;
             // January and February count as months 13 and 14 of the previous year, so the leap day
             // falls at the end of the counted year and the 30.6001 month term stays linear.
-            if (j <= 2)
+            if (countedMonth <= 2)
             {
-                ac -= 1;
-                j += 12;
+                countedYear -= 1;
+                countedMonth += 12;
             }
             /* For dates in the Gregorian calendar:
 				GREGORIAN_EPOCH is 1721425.5 */
             if (year < 1582 || (year == 1582 && (mon < 9 || (mon == 9 && day < 5))))
-                b = 0;
+                centuryCorrection = 0;
             else
             {
-                // Gregorian century correction. For 2000-01-01, ac = 1999, a = 19 and b = 2 - 19 +
-                // 4 = -13. Dates before the cutoff above stay Julian with b = 0.
-                a = Math.Floor(ac / 100d);
-                b = 2 - a + Math.Floor(a / 4);
+                // Gregorian century correction. For 2000-01-01, countedYear = 1999, century = 19
+                // and the correction is 2 - 19 + 4 = -13. Dates before the cutoff above stay Julian
+                // with a correction of 0.
+                century = Math.Floor(countedYear / 100d);
+                centuryCorrection = 2 - century + Math.Floor(century / 4);
             }
-            return Math.Floor(365.25 * (ac + 4716)) +
-                    Math.Floor(30.6001 * (j + 1)) + day + b - 1524.5;
+            return Math.Floor(365.25 * (countedYear + 4716)) +
+                    Math.Floor(30.6001 * (countedMonth + 1)) + day + centuryCorrection - 1524.5;
         }
 
         /// <summary>
@@ -466,30 +467,29 @@ namespace Lannenix.Globalization
             int day = (int)Math.Floor(shiftedDay - yearDays - Math.Floor(30.6001 * monthCount) + dayFraction);
             #endregion
 
-            // Here y holds the month and m the year. They are adjusted the same way as in
-            // gregorian_to_jd.
-            double y = month;
-            double m = year;
-            if (y <= 2)
+            // The month and year are adjusted the same way as in gregorian_to_jd.
+            double countedMonth = month;
+            double countedYear = year;
+            if (countedMonth <= 2)
             {
-                m -= 1;
-                y += 12;
+                countedYear -= 1;
+                countedMonth += 12;
             }
             /* For dates in the Gregorian calendar:
 				GREGORIAN_EPOCH is 1721425.5 */
-            double g;
+            double centuryCorrection;
             if (year < 1582 || (year == 1582 && (month < 9 || (month == 9 && day < 5))))
-                g = 0;
+                centuryCorrection = 0;
             else
             {
-                double a = Math.Floor(m / 100d);
-                g = 2 - a + Math.Floor(a / 4);
+                double century = Math.Floor(countedYear / 100d);
+                centuryCorrection = 2 - century + Math.Floor(century / 4);
             }
-            double j1 = Math.Floor(365.25 * (m + 4716)) +
-                    Math.Floor(30.6001 * (y + 1)) + day + g - 1524.5;
+            double jd = Math.Floor(365.25 * (countedYear + 4716)) +
+                    Math.Floor(30.6001 * (countedMonth + 1)) + day + centuryCorrection - 1524.5;
             // Same weekday formula as jwday, cast to the Jalali weekday enum with the same
             // numbering.
-            return (JalaliEnWeekdays)(int)(Math.Floor(j1 + 1.5) % 7);
+            return (JalaliEnWeekdays)(int)(Math.Floor(jd + 1.5) % 7);
         }
 
         /// <summary>
@@ -504,26 +504,26 @@ namespace Lannenix.Globalization
             int month = 1;
             int day = 1;
             //Gregorian To Julian
-            double y = month;
-            double m = year;
-            m -= 1;
-            y += 12;
+            double countedMonth = month;
+            double countedYear = year;
+            countedYear -= 1;
+            countedMonth += 12;
             /* For dates in the Gregorian calendar:
 				GREGORIAN_EPOCH is 1721425.5 */
-            double g;
+            double centuryCorrection;
             if (year < 1582 || (year == 1582 && (month < 9 || (month == 9 && day < 5))))
-                g = 0;
+                centuryCorrection = 0;
             else
             {
-                double a = Math.Floor(m / 100);
-                g = 2 - a + Math.Floor(a / 4);
+                double century = Math.Floor(countedYear / 100);
+                centuryCorrection = 2 - century + Math.Floor(century / 4);
             }
             // Julian day of 1 January of the given year. Its weekday uses the same numbering as
             // jwday.
-            double j = Math.Floor(365.25 * (m + 4716)) +
-                    Math.Floor(30.6001 * (y + 1)) + day + g - 1524.5;
+            double jd = Math.Floor(365.25 * (countedYear + 4716)) +
+                    Math.Floor(30.6001 * (countedMonth + 1)) + day + centuryCorrection - 1524.5;
 
-            return (GregorianWeekdays)(int)(Math.Floor(j + 1.5) % 7);
+            return (GregorianWeekdays)(int)(Math.Floor(jd + 1.5) % 7);
         }
 
         /// <summary>
