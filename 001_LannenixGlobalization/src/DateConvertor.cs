@@ -97,18 +97,18 @@ namespace Lannenix.Globalization
 				later in that same Gregorian day, the Julian day number
 				corresponding to the next Vernal Equinox are not integer
 				numbers. */
-            double a = year - (year >= 0 ? 474 : 473);
+            double epBase = year - (year >= 0 ? 474 : 473);
             // Brings the year into the 2820-year cycle that starts at 474. For years before 474,
-            // mod wraps backwards and the floor(a / 2820) term below subtracts whole cycles of
+            // mod wraps backwards and the floor(epBase / 2820) term below subtracts whole cycles of
             // 1029983 days.
-            double b = 474 + (int)mod(a, 2820);
+            double epYear = 474 + (int)mod(epBase, 2820);
             // Months 1 to 7 have 31 days and later months 30. Month 8 starts after 7 * 30 + 6 =
             // 216 days, which matches the 216 in the Jalali DaysToMonth table.
             return day +
                     (month <= 7 ? (month - 1) * 31 : (month - 1) * 30 + 6) +
-                    Math.Floor((b * 682 - 110) / 2816d) +
-                    (b - 1) * 365 +
-                    Math.Floor(a / 2820d) * 1029983 +
+                    Math.Floor((epYear * 682 - 110) / 2816d) +
+                    (epYear - 1) * 365 +
+                    Math.Floor(epBase / 2820d) * 1029983 +
                     (Constants.PERSIAN_EPOCH - 1);
         }
 
@@ -157,15 +157,15 @@ namespace Lannenix.Globalization
             // Normalises the input to the .5 start of its day. It is passed by ref, so the
             // caller's variable changes too.
             jd = Math.Floor(jd) + 0.5;
-            int a, b, j;
-            double ac = jd - persian_to_jd(475, 1, 1);
-            double ad = Math.Floor(ac / 1029983.0d);
-            double ae = mod(ac, 1029983.0d);
-            double af;
+            int year, month, day;
+            double epochDays = jd - persian_to_jd(475, 1, 1);
+            double cycle = Math.Floor(epochDays / 1029983.0d);
+            double cycleDay = mod(epochDays, 1029983.0d);
+            double cycleYear;
             // The last day of a 1029983-day cycle maps to year 2820 of that cycle. The general
             // formula would otherwise give a year one cycle too far.
-            if (ae == 1029982)
-                af = 2820;
+            if (cycleDay == 1029982)
+                cycleYear = 2820;
             else
             {
                 /* The year is divided into five "years" of 128 years
@@ -176,26 +176,26 @@ namespace Lannenix.Globalization
 					(that is, every 33rd 128-year period) is not utilized until
 					AP 2346. These years (AP 2346, 2474, 2602, 2730) are longer
 					by seven days than the other years in their cycles. */
-                double ag = Math.Floor(ae / 366.0d);
-                double ah = mod(ae, 366);
-                af = Math.Floor((2134 * ag + 2816 * ah + 2815.0d) / 1028522.0d) +
-                    ag + 1;
+                double yearsOf366 = Math.Floor(cycleDay / 366.0d);
+                double dayOf366 = mod(cycleDay, 366);
+                cycleYear = Math.Floor((2134 * yearsOf366 + 2816 * dayOf366 + 2815.0d) / 1028522.0d) +
+                    yearsOf366 + 1;
             }
 
             // There is no year 0, so a result of 0 or below is moved one further back.
-            a = (int)(af + 2820 * ad) + 474;
-            if (a <= 0)
-                a -= 1;
-            double ai = jd - persian_to_jd(a, 1, 1) + 1;
+            year = (int)(cycleYear + 2820 * cycle) + 474;
+            if (year <= 0)
+                year -= 1;
+            double dayOfYear = jd - persian_to_jd(year, 1, 1) + 1;
             // Day 186 is the last day of the six 31-day months (6 * 31). Later days are counted in
             // 30-day months after removing those 6 extra days.
-            if (ai <= 186)
-                b = (int)Math.Ceiling(ai / 31.0);
+            if (dayOfYear <= 186)
+                month = (int)Math.Ceiling(dayOfYear / 31.0);
             else
-                b = (int)Math.Ceiling(((ai - 6.0) / 30.0));
-            j = (int)(jd - persian_to_jd(a, b, 1)) + 1;
+                month = (int)Math.Ceiling(((dayOfYear - 6.0) / 30.0));
+            day = (int)(jd - persian_to_jd(year, month, 1)) + 1;
             // The time of day is the one of the Gregorian date that was converted.
-            this.jDate.SetDateTime(a, b, j, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
+            this.jDate.SetDateTime(year, month, day, this.gDate.Hour, this.gDate.Minute, this.gDate.Second, this.gDate.MilliSecond);
         }
 
         /// <summary>
@@ -538,17 +538,17 @@ namespace Lannenix.Globalization
             {
                 // Leap test within the 2820-year cycle. Adding 38 lines the year up with the
                 // cycle's 128-year subcycles.
-                int d = ((year + 38) % 2820);
+                int cycleYear = ((year + 38) % 2820);
                 //2346, 2474, 2602, and 2730 over each 2820-year cycle
-                int bb = d % 128;
-                if (bb == 0)
+                int subcycleYear = cycleYear % 128;
+                if (subcycleYear == 0)
                     return true;
                 // After the first 29 years, the rest of each subcycle repeats in 33-year blocks.
                 // Remainders of 5, 9, 13 and so on are leap, but 1 is not.
-                if (bb > 29)
-                    bb -= 29;
-                while (bb > 33) bb -= 33;
-                if (bb > 1 && bb % 4 == 1)
+                if (subcycleYear > 29)
+                    subcycleYear -= 29;
+                while (subcycleYear > 33) subcycleYear -= 33;
+                if (subcycleYear > 1 && subcycleYear % 4 == 1)
                     return true;
                 return false;
             }
