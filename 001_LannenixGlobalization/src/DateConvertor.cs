@@ -101,7 +101,7 @@ namespace Lannenix.Globalization
             // Brings the year into the 2820-year cycle that starts at 474. For years before 474,
             // mod wraps backwards and the floor(epBase / 2820) term below subtracts whole cycles of
             // 1029983 days.
-            double epYear = 474 + (int)mod(epBase, 2820);
+            double epYear = 474 + mod(epBase, 2820);
             // Months 1 to 7 have 31 days and later months 30. Month 8 starts after 7 * 30 + 6 =
             // 216 days, which matches the 216 in the Jalali DaysToMonth table.
             return day +
@@ -438,7 +438,7 @@ namespace Lannenix.Globalization
             // Repeats persian_to_jd for Farvardin 1, then converts to a Gregorian date and back to
             // a Julian day to get its weekday.
             double epBase = year - (year >= 0 ? 474 : 473);
-            double epYear = 474 + (int)mod(epBase, 2820);
+            double epYear = 474 + mod(epBase, 2820);
             double td = 1 + Math.Floor((epYear * 682 - 110) / 2816d) +
                      (epYear - 1) * 365 +
                      Math.Floor(epBase / 2820d) * 1029983 +
