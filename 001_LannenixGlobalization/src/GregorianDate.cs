@@ -40,8 +40,9 @@ namespace Lannenix.Globalization
             #region "correct wrong arguments"
             // Each product is computed in int before it is added, so hour must stay below about
             // 596 for the millisecond total to fit.
-            int totalTime = hour * 3600000 + minute * 60000 +
-                second * 1000 + millisecond;
+            int totalTime = hour * Constants.MillisecondPerHour +
+                minute * Constants.MillisecondPerMinute +
+                second * Constants.MillisecondPerSecond + millisecond;
             // This line is overwritten by both branches below.
             pYear = year + month/12;
             // Months above 12 carry into years, e.g. month 14 of 2023 becomes February 2024. Zero
@@ -58,11 +59,14 @@ namespace Lannenix.Globalization
             }
             // Whole days in the time carry into the day, e.g. hour 25 adds one day and leaves hour
             // 1. The day itself is not carried into the month here.
-            pDay = day + totalTime/86400000;
-            pHour = (totalTime % 86400000) / 3600000;
-            pMinute = (totalTime % 86400000 % 3600000) / 60000;
-            pSecond = (totalTime % 86400000 % 3600000 % 60000) / 1000;
-            pMillisecond = (totalTime % 86400000 % 3600000 % 60000 % 1000);
+            pDay = day + totalTime/Constants.MillisecondPerDay;
+            pHour = (totalTime % Constants.MillisecondPerDay) / Constants.MillisecondPerHour;
+            pMinute = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour) /
+                Constants.MillisecondPerMinute;
+            pSecond = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute) / Constants.MillisecondPerSecond;
+            pMillisecond = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute % Constants.MillisecondPerSecond);
             #endregion
             this.dConvertor = new DateConvertor();
             // Weekday and year data use the carried year, month and day. GetGregorianWeekday
@@ -426,8 +430,9 @@ namespace Lannenix.Globalization
             if (this.dConvertor == null)
                 this.dConvertor = new DateConvertor();
             // The products are double, so several hundred hours do not overflow.
-            double totalTime = hour * 3600000d + minute * 60000d +
-                second * 1000d + millisecond;
+            double totalTime = hour * (double)Constants.MillisecondPerHour +
+                minute * (double)Constants.MillisecondPerMinute +
+                second * (double)Constants.MillisecondPerSecond + millisecond;
             // Months above 12 carry into years and months below 1 borrow from them.
             if (month > 12 || month < 1)
             {
@@ -441,13 +446,16 @@ namespace Lannenix.Globalization
             }
             // Time carries into the day, but the day is not carried into the month. The
             // converter's Julian round trip does that.
-            pDay = day + (int)Math.Floor(totalTime / 86400000);
+            pDay = day + (int)Math.Floor(totalTime / Constants.MillisecondPerDay);
             // A negative time borrows whole days, so the fields below stay within their day.
-            totalTime -= (pDay - day) * 86400000d;
-            pHour = (int)((totalTime % 86400000) / 3600000);
-            pMinute = (int)((totalTime % 86400000 % 3600000) / 60000);
-            pSecond = (int)((totalTime % 86400000 % 3600000 % 60000) / 1000);
-            pMillisecond = (int)((totalTime % 86400000 % 3600000 % 60000 % 1000));
+            totalTime -= (pDay - day) * (double)Constants.MillisecondPerDay;
+            pHour = (int)((totalTime % Constants.MillisecondPerDay) / Constants.MillisecondPerHour);
+            pMinute = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour) /
+                Constants.MillisecondPerMinute);
+            pSecond = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute) / Constants.MillisecondPerSecond);
+            pMillisecond = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute % Constants.MillisecondPerSecond));
             #endregion
         }
     }

@@ -30,8 +30,9 @@ namespace Lannenix.Globalization
             int hour, int minute, int second, int millisecond)
         {
             //correct wrong arguments
-            int totalTime = hour * 3600000 + minute * 60000 +
-                second * 1000 + millisecond;
+            int totalTime = hour * Constants.MillisecondPerHour +
+                minute * Constants.MillisecondPerMinute +
+                second * Constants.MillisecondPerSecond + millisecond;
             // Months above 12 carry into years, e.g. month 14 of 1402 becomes month 2 of 1403.
             if (month > 12)
             {
@@ -45,11 +46,14 @@ namespace Lannenix.Globalization
             }
             // Whole days in the time carry into the day, e.g. hour 25 gives one more day and hour
             // 1.
-            pDay = day + totalTime / 86400000;
-            pHour = (totalTime % 86400000) / 3600000;
-            pMinute = (totalTime % 86400000 % 3600000) / 60000;
-            pSecond = (totalTime % 86400000 % 3600000 % 60000) / 1000;
-            pMillisecond = (totalTime % 86400000 % 3600000 % 60000 % 1000);
+            pDay = day + totalTime / Constants.MillisecondPerDay;
+            pHour = (totalTime % Constants.MillisecondPerDay) / Constants.MillisecondPerHour;
+            pMinute = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour) /
+                Constants.MillisecondPerMinute;
+            pSecond = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute) / Constants.MillisecondPerSecond;
+            pMillisecond = (totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute % Constants.MillisecondPerSecond);
 
             this.dConvertor = new DateConvertor();
             // Weekday and year data use the carried year, month and day, as in the Gregorian
@@ -424,8 +428,9 @@ namespace Lannenix.Globalization
             if (this.dConvertor == null)
                 this.dConvertor = new DateConvertor();
             // The products are double, so several hundred hours do not overflow.
-            double totalTime = hour * 3600000d + minute * 60000d +
-                second * 1000d + millisecond;
+            double totalTime = hour * (double)Constants.MillisecondPerHour +
+                minute * (double)Constants.MillisecondPerMinute +
+                second * (double)Constants.MillisecondPerSecond + millisecond;
             // Months above 12 carry into years and months below 1 borrow from them.
             if (month > 12 || month < 1)
             {
@@ -438,13 +443,16 @@ namespace Lannenix.Globalization
                 pMonth = month;
             }
             // Time carries into the day only. Month overflow in the day is left to the converter.
-            pDay = day + (int)Math.Floor(totalTime / 86400000);
+            pDay = day + (int)Math.Floor(totalTime / Constants.MillisecondPerDay);
             // A negative time borrows whole days, so the fields below stay within their day.
-            totalTime -= (pDay - day) * 86400000d;
-            pHour = (int)((totalTime % 86400000) / 3600000);
-            pMinute = (int)((totalTime % 86400000 % 3600000) / 60000);
-            pSecond = (int)((totalTime % 86400000 % 3600000 % 60000) / 1000);
-            pMillisecond = (int)((totalTime % 86400000 % 3600000 % 60000 % 1000));
+            totalTime -= (pDay - day) * (double)Constants.MillisecondPerDay;
+            pHour = (int)((totalTime % Constants.MillisecondPerDay) / Constants.MillisecondPerHour);
+            pMinute = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour) /
+                Constants.MillisecondPerMinute);
+            pSecond = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute) / Constants.MillisecondPerSecond);
+            pMillisecond = (int)((totalTime % Constants.MillisecondPerDay % Constants.MillisecondPerHour %
+                Constants.MillisecondPerMinute % Constants.MillisecondPerSecond));
             #endregion
         }
     }
