@@ -43,8 +43,6 @@ namespace Lannenix.Globalization
             int totalTime = hour * Constants.MillisecondPerHour +
                 minute * Constants.MillisecondPerMinute +
                 second * Constants.MillisecondPerSecond + millisecond;
-            // This line is overwritten by both branches below.
-            pYear = year + month/12;
             // Months above 12 carry into years, e.g. month 14 of 2023 becomes February 2024. Zero
             // or negative months are kept as they are.
             if (month > 12)
