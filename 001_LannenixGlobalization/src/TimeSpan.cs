@@ -47,9 +47,9 @@ namespace Lannenix.Globalization {
             // Months are 1-based here: 1 to 6 use the +4:30 offset, 7 to 12 use +3:30.
             if (month < 7) {
                 // Example: UTC 22:45 in month 2 gives minute 15, hour (1 + 4 + 22) % 24 = 3.
-                pHour = ((utc.Minute + 30) / 60 + 4 + utc.Hour) % 24;
+                pHour = ((utc.Minute + 30) / 60 + 4 + utc.Hour) % Constants.HourPerDay;
             } else {
-                pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % 24;
+                pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % Constants.HourPerDay;
             }
         }
         public void ToTehranTime() {
@@ -58,7 +58,7 @@ namespace Lannenix.Globalization {
             pSecond = utc.Second;
             pMinute = (utc.Minute + 30) % 60;
             // Fixed +3:30 offset, with no month check.
-            pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % 24;
+            pHour = ((utc.Minute + 30) / 60 + 3 + utc.Hour) % Constants.HourPerDay;
         }
         public void ToUniversalTime() {
             DateTime utc = DateTime.UtcNow;
