@@ -16,7 +16,7 @@ namespace FarsiLang
 		/// alef madda, dal, dhal, re, ze, zhe, vav) never join forward, so the letter after them
 		/// starts a new joined run.
 		/// </summary>
-		private static bool  NeedLeftJoin (char Char)
+		private static bool  NeedLeftJoin (char letter)
 		{
 			// The table is built on the first call and kept in LetterTables for every later call.
 			if (LetterTables.LeftJoinLetters == null)
@@ -52,7 +52,7 @@ namespace FarsiLang
 			bool result = false;
 			// Keys are one-character strings, so the char is converted before the lookup. A char
 			// not in the table gives null and the result is false.
-			object letterIndex = LetterTables.LeftJoinLetters[Char.ToString()];
+			object letterIndex = LetterTables.LeftJoinLetters[letter.ToString()];
 			if (letterIndex != null)
 			{
 				// Every stored index leads to true, so this switch only tests whether the letter
@@ -94,7 +94,7 @@ namespace FarsiLang
 		/// True when the letter accepts a join from the letter before it. Every shaped letter is
 		/// listed here, including those that never join forward.
 		/// </summary>
-		private static bool  NeedRightJoin (char Char)
+		private static bool  NeedRightJoin (char letter)
 		{
 			if (LetterTables.RightJoinLetters == null)
 			{
@@ -135,7 +135,7 @@ namespace FarsiLang
 				LetterTables.RightJoinLetters = table;
 			}
 			bool result = false;
-			object letterIndex = LetterTables.RightJoinLetters[Char.ToString()];
+			object letterIndex = LetterTables.RightJoinLetters[letter.ToString()];
 			if (letterIndex != null)
 			{
 				switch ((int)letterIndex)
@@ -294,11 +294,11 @@ namespace FarsiLang
 			return result;
 		}
 		/// <summary>
-		/// Returns the presentation form of Char for form code Index (1 to 4). It returns "" when
+		/// Returns the presentation form of letter for form code Index (1 to 4). It returns "" when
 		/// the letter is not in the table or the code is outside 1 to 4. IniWord relies on "" to
 		/// mean "leave unchanged".
 		/// </summary>
-		private static string  IniChar (char Char, int Index)
+		private static string  IniChar (char letter, int Index)
 		{
 			if (LetterTables.ShapeLetters == null)
 			{
@@ -341,7 +341,7 @@ namespace FarsiLang
 				LetterTables.ShapeLetters = table;
 			}
 			string result = "";
-			object letterIndex = LetterTables.ShapeLetters[Char.ToString()];
+			object letterIndex = LetterTables.ShapeLetters[letter.ToString()];
 			if (letterIndex != null)
 			{
 				switch ((int)letterIndex)
